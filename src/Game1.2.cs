@@ -7,8 +7,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using Org.BouncyCastle.Crypto.Digests;
 using Org.BouncyCastle.Crypto.Prng;
 
@@ -1780,7 +1778,7 @@ namespace BFT
                             enemies[i].hitbox.Y = (int)(enemies[i].position.Y - (int)(enemies[i].hitbox.Height * .5f));
                         }
 
-                        if (enemies[i].type == ENEMY_NINJA && enemies[i].HP > 0 && enemies[i].lastAction != ACTION_LEAP)
+                        if (enemies[i].type == ENEMY_NINJA && enemies[i].HP > 0 && enemies[i].lastAction != ACTION_JUMPING)
                         {
                             if (enemies[i].position.X > playerPos.X)
                             {
@@ -1805,7 +1803,7 @@ namespace BFT
                         }
                         else
                         {
-                            if (enemies[i].lastAction == ACTION_RUN)
+                            if (enemies[i].lastAction == ACTION_WALKING)
                             {
                                 float tempy = enemies[i].position.Y;
                                 enemies[i].position.Y = whereIsTheGround(enemies[i].position.X);
@@ -1832,7 +1830,7 @@ namespace BFT
                                     else
                                         enemies[i].velocity.X = 0.0001f;
 
-                                    enemies[i].lastAction = ACTION_SHOOT;
+                                    enemies[i].lastAction = ACTION_SHOOTING;
                                     if (enemies[i].type == ENEMY_HEAVY)
                                     {
                                         CalcAudioPosition(enemies[i].position.X);
@@ -1848,7 +1846,7 @@ namespace BFT
 
                                     if (enemyProp[enemies[i].type - ENEMY_NORMAL].canJump)
                                     {
-                                        enemies[i].lastAction = ACTION_LEAP;
+                                        enemies[i].lastAction = ACTION_JUMPING;
                                         enemies[i].destination = 0;
                                         CalcAudioPosition(enemies[i].position.X);
                                         soundBank.PlayCue("ninja-jump", listener, emitter);
@@ -1865,9 +1863,9 @@ namespace BFT
                                     enemies[i].shotsToFire = minShots + rand.Next(maxShots - minShots + 1);
                                 }
                             }
-                            else if (enemies[i].lastAction == ACTION_SHOOT)
+                            else if (enemies[i].lastAction == ACTION_SHOOTING)
                             {
-                                if (enemies[i].type == ENEMY_TLB && enemies[i].size < 8 && enemies[i].lastAction != ACTION_RUN)
+                                if (enemies[i].type == ENEMY_TLB && enemies[i].size < 8 && enemies[i].lastAction != ACTION_WALKING)
                                 {
                                     enemies[i].size += 0.05f;
                                 }
@@ -1895,7 +1893,7 @@ namespace BFT
                                         if (enemyProp[enemies[i].type - ENEMY_NORMAL].shootsAccurately == false)
                                         {
                                             maxVariance = 20 * (6 - rank);
-                                            varianceRand = (float)rand.Next(400) - 200;
+                                            varianceRand = rand.Next(400) - 200;
                                             actualVariance = maxVariance * (varianceRand * .01f);
 
                                             target.Y += actualVariance;
@@ -2006,7 +2004,7 @@ namespace BFT
                                     enemies[i].shotsToFire--;
                                     if (enemies[i].shotsToFire == 0)
                                     {
-                                        enemies[i].lastAction = ACTION_PAUSE;
+                                        enemies[i].lastAction = ACTION_STANDING;
                                         enemies[i].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
                                     }
                                     else
@@ -2020,9 +2018,9 @@ namespace BFT
                                     }
                                 }
                             }
-                            else if (enemies[i].lastAction == ACTION_PAUSE)
+                            else if (enemies[i].lastAction == ACTION_STANDING)
                             {
-                                if (enemies[i].type == ENEMY_TLB && enemies[i].size < 8 && enemies[i].lastAction != ACTION_RUN)
+                                if (enemies[i].type == ENEMY_TLB && enemies[i].size < 8 && enemies[i].lastAction != ACTION_WALKING)
                                 {
                                     enemies[i].size += 0.05f;
                                 }
@@ -2036,7 +2034,7 @@ namespace BFT
                                 if (enemies[i].timeActionStarted + delay < gameTime.TotalGameTime.TotalMilliseconds && enemies[i].HP > 0 && enemies[i].type != ENEMY_TLB)
                                 {
                                     enemies[i].destination = rand.Next(horizontalPixels) + leftEdgeAtWhere;
-                                    enemies[i].lastAction = ACTION_RUN;
+                                    enemies[i].lastAction = ACTION_WALKING;
                                     enemies[i].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
 
                                     rand.Next(2);
@@ -2058,7 +2056,7 @@ namespace BFT
                                 if (enemies[i].timeActionStarted + delay < gameTime.TotalGameTime.TotalMilliseconds && enemies[i].HP > 0 && enemies[i].type == ENEMY_TLB)
                                 {
                                     enemies[i].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
-                                    enemies[i].lastAction = ACTION_SHOOT;
+                                    enemies[i].lastAction = ACTION_SHOOTING;
 
 
                                     int minShots = 0;
@@ -2071,7 +2069,7 @@ namespace BFT
                                     enemies[i].shotsToFire = minShots + rand.Next(maxShots - minShots + 1);
                                 }
                             }
-                            else if (enemies[i].lastAction == ACTION_LEAP)
+                            else if (enemies[i].lastAction == ACTION_JUMPING)
                             {
                                 enemies[i].swordOut = false;
 
@@ -2109,7 +2107,7 @@ namespace BFT
                                         else
                                             enemies[i].position.Y = whereIsTheGround(enemies[i].position.X);
 
-                                        enemies[i].lastAction = ACTION_ATTACK;
+                                        enemies[i].lastAction = ACTION_LANDING;
                                         CalcAudioPosition(enemies[i].position.X);
                                         soundBank.PlayCue("ninja-attack", listener, emitter);
                                         soundBank.PlayCue("ninja-swordswing", listener, emitter);
@@ -2117,7 +2115,7 @@ namespace BFT
                                     }
                                 }
                             }
-                            else if (enemies[i].lastAction == ACTION_ATTACK)
+                            else if (enemies[i].lastAction == ACTION_LANDING)
                             {
                                 if (enemies[i].velocity.Y <= .24f)
                                 {
@@ -2317,7 +2315,7 @@ namespace BFT
                                 if (enemies[i].position.Y >= whereIsTheGround(enemies[i].position.X))
                                 {
                                     enemies[i].velocity = Vector2.Zero;
-                                    enemies[i].lastAction = ACTION_PAUSE;
+                                    enemies[i].lastAction = ACTION_STANDING;
                                     enemies[i].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
                                     enemies[i].swordOut = false;
                                 }
@@ -2345,7 +2343,7 @@ namespace BFT
                             {
                                 if (enemies[i].position.Y <= whereIsTheGround(enemies[i].position.X))
                                 {
-                                    enemies[i].lastAction = ACTION_SHOOT;
+                                    enemies[i].lastAction = ACTION_SHOOTING;
                                     enemies[i].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
                                     enemies[i].velocity.Y = 0;
                                     int minShots = enemyProp[enemies[i].type - ENEMY_NORMAL].numberOfShotsAtOnceMin;
@@ -2353,7 +2351,7 @@ namespace BFT
                                     enemies[i].shotsToFire = minShots + rand.Next(max - minShots + 1);
                                 }
                             }
-                            else if (enemies[i].lastAction == ACTION_JUMP)
+                            else if (enemies[i].lastAction == ACTION_FLINCHING)
                             {
                                 enemies[i].swordOut = false;
 
@@ -2476,7 +2474,7 @@ namespace BFT
                                     if (enemies[i].velocity == Vector2.Zero && enemies[i].HP > 0) //how did this happen? :s just to be safe
                                     {
                                         enemies[i].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
-                                        enemies[i].lastAction = ACTION_PAUSE;
+                                        enemies[i].lastAction = ACTION_STANDING;
                                     }
                                 }
                                 else
@@ -2890,7 +2888,7 @@ namespace BFT
                                         if (gameTime.TotalGameTime.TotalMilliseconds > activePickupTimeExpires) //if not already active, make it 1 frame
                                             activePickupTimeExpires = gameTime.TotalGameTime.TotalMilliseconds + 25;
 
-                                        feverHP = (float)feverHPmax;
+                                        feverHP = feverHPmax;
                                         soundBank.PlayCue("pickup-fevermax");
                                         break;
 

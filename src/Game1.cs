@@ -180,6 +180,7 @@ namespace BFT
         double timeFerretAvailable = 0;
         const double delayBetweenFerrets = 800.0;
         Ferret[] ferrets = new Ferret[200];
+        const int maxFerrets = 195;
 
         //Enemies
         int numberOfEnemies;
@@ -456,6 +457,10 @@ namespace BFT
         public const int MENU_PLEAFORMONEY = 114;
         public const int MENU_HELPTWO = 115;
         public const int MENU_SCREENADJUST = 116;
+        public const int NORMAL_RANKING = 0;
+        public const int HARDCORE_RANKING = 1;
+        public const int SURVIVAL_RANKING = 2;
+        public const int CARAVAN_RANKING = 3;
 
         int curMenuSel = 0;
         int numMenuOptions;

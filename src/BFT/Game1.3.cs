@@ -540,7 +540,7 @@ namespace BFT
 
             switch (which)
             {
-                case MENU_PAUSED:
+                case MENU_PAUSE:
                     numMenuOptions = 3;
                     if (trialMode) numMenuOptions = 4;
                     inOptions = false;
@@ -571,7 +571,7 @@ namespace BFT
                     }
                     break;
 
-                case MENU_SOUND:
+                case MENU_GAMESELECT:
                     numMenuOptions = 5;
                     inOptions = true;
                     if (kioskMode) 
@@ -606,7 +606,7 @@ namespace BFT
                     menuOptions[8] = "BACK";
                     break;
 
-                case MENU_CREDITS:
+                case MENU_GAMEOVER:
                     numMenuOptions = 2;
                     inOptions = false;
                     if ((survivalMode) || (caravanMode)) 
@@ -674,7 +674,7 @@ namespace BFT
                     curMenuSel = 16;
                     break;
 
-                case MENU_NARRATIVE:
+                case MENU_LAMEENDING:
                     numMenuOptions = 6;
                     inOptions = false;
                     menuOptions[0] = "This is where the ending should be,";
@@ -686,7 +686,7 @@ namespace BFT
                     curMenuSel = 5;
                     break;
 
-                case MENU_TRIAL:
+                case MENU_BUZZKILL:
                     numMenuOptions = 2;
                     inOptions = false;
                     if (musicCue.IsPlaying) musicCue.Pause();
@@ -694,7 +694,7 @@ namespace BFT
                     menuOptions[1] = "GIVE UP ON EVERYTHING YOU CLAIM TO STAND FOR";
                     break;
 
-                case MENU_TRIALBONUS:
+                case MENU_PLEAFORMONEY:
                     numMenuOptions = 2;
                     inOptions = false;
                     menuOptions[0] = "UNLOCK FULL GAME";
@@ -702,7 +702,7 @@ namespace BFT
                     menuOptions[1] = "NOPE, I HATE SAVING AMERICA FROM TERRORISTS";
                     break;
 
-                case MENU_INITIAL:
+                case MENU_NAMEENTRY:
 					numMenuOptions = 4;
                     inOptions = false;
 					if (musicCue.IsPlaying) musicCue.Stop(AudioStopOptions.Immediate);
@@ -710,7 +710,7 @@ namespace BFT
 					init[0] = init[1] = init[2] = (char)((int)'A');
                     break;
 
-                case MENU_CONTROLS:
+                case MENU_JOIN:
                     numMenuOptions = 2;
                     inOptions = false;
                     menuOptions[0] = "ALLOW CONTROLLER " + joiningPlayer + " TO PILOT";
@@ -718,7 +718,7 @@ namespace BFT
                     curMenuSel = 0;
                     break;
 
-                case MENU_NOTCONTROLS:
+                case MENU_DROPOUT:
                     numMenuOptions = 2;
                     inOptions = false;
                     menuOptions[0] = "WE'RE IN THIS TOGETHER, ACTUALLY";
@@ -743,13 +743,13 @@ namespace BFT
                     curMenuSel = 0;
                     break;
 
-                case MENU_RANKINGINFO:
+                case MENU_VIEWRANKING:
                     numMenuOptions = 1;
                     menuOptions[0] = "PRESS A OR B TO EXIT";
                     curMenuSel = 0;
                     break;
 
-                case MENU_GAMEOVER:
+                case MENU_IR:
                     numMenuOptions = 1;
                     menuOptions[0] = "PRESS A OR B TO EXIT";
                     curMenuSel = 0;
@@ -808,9 +808,9 @@ namespace BFT
 
             switch (whichMenu)
             {
-                case MENU_PAUSED:
-                case MENU_CONTROLS:
-                case MENU_NOTCONTROLS:
+                case MENU_PAUSE:
+                case MENU_JOIN:
+                case MENU_DROPOUT:
                     paused = false;
                     inMenu = false;
                     if (musicCue.IsPaused) musicCue.Resume();
@@ -838,9 +838,9 @@ namespace BFT
                     SetupMenu(lastMenu, gameTime);
                     break;
 
-                case MENU_SOUND:
+                case MENU_GAMESELECT:
                 case MENU_RANKING:
-                case MENU_TRIALBONUS:
+                case MENU_PLEAFORMONEY:
                     if (!kioskMode)
                         SetupMenu(MENU_MAIN, gameTime);
                     else {
@@ -849,7 +849,7 @@ namespace BFT
                     }
                     break;
 
-                case MENU_RANKINGINFO:
+                case MENU_VIEWRANKING:
                     SetupMenu(MENU_RANKING, gameTime);
                     break;
 
@@ -868,12 +868,12 @@ namespace BFT
                         SetupMenu(MENU_OPTIONS, gameTime);
                     break;
 
-                case MENU_CREDITS:
-                case MENU_NARRATIVE:
+                case MENU_GAMEOVER:
+                case MENU_LAMEENDING:
                     inMenu = true;
                     break;
 
-                case MENU_GAMEOVER:
+                case MENU_IR:
                     if (stage != 6)
                         SetupMenu(MENU_GAMEOVER, gameTime);
                     else {
@@ -886,7 +886,7 @@ namespace BFT
                     }
                     break;
 
-                case MENU_INITIAL:
+                case MENU_NAMEENTRY:
                     inMenu = true;
                     curMenuSel--;
                     if (curMenuSel < 0) curMenuSel = 0;

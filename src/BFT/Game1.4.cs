@@ -11,7 +11,7 @@ namespace BFT
 {
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
-        private void printtradstring(int x, int y, string str, Color col, bool solid)
+        private void printtradstring(int x, int y, string str, Color col, bool solid = false)
         {
             if (str == null)
                 str = "NULL";
@@ -57,7 +57,7 @@ namespace BFT
             DrawString(str, stringPos, 1 * displayZoom, col, solid);
         }
 
-        private void printtradstringRJ(int x, int y, string str, Color col, bool solid)
+        private void printtradstringRJ(int x, int y, string str, Color col, bool solid = false)
         {
             transform(ref x, ref y);
 
@@ -79,7 +79,7 @@ namespace BFT
             printtradstring(x, y, c, col, solid);
         }
 
-        private void printlargestring(int x, int y, string str, Color col, bool solid, float size)
+        private void printlargestring(int x, int y, string str, Color col, bool solid, float size = 1)
         {
             if (x == -1)
                 centerX = true;

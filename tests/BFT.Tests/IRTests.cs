@@ -1,0 +1,24 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using Xunit;
+
+namespace BFT.Tests
+{
+    public class IRTests
+    {
+        [Fact]
+        public void ReturnCodeIsTripleDesCbcOfModeDateAndScore()
+        {
+            // mode 1, one day after 2012-06-27 ("AB"), score 52*52 + 1 = 2705 ("AABAB")
+            string code = new IR().returnCode(1, 2705, "XYZ", new DateTime(2012, 6, 28));
+
+            TripleDES des = TripleDES.Create();
+            des.Key = Encoding.UTF8.GetBytes("SECRET_KEY_PLACEHOLDRXYZ");
+            byte[] expected = des.EncryptCbc(Encoding.UTF8.GetBytes("1ABAABAB!"), Encoding.UTF8.GetBytes("87654321"), PaddingMode.PKCS7);
+
+            // the code is the first cipher block: callCipher keeps what ProcessBytes gives
+            Assert.Equal(Convert.ToHexString(expected, 0, 8).ToLowerInvariant(), code);
+        }
+    }
+}
