@@ -9,6 +9,7 @@ namespace BFT
         {
             using (Game1 game = new Game1())
             {
+                game.Components.Add(new VirtualGamePad(game));
                 game.Run();
             }
         }
