@@ -83,6 +83,7 @@ namespace BFT
             byte[] outData = new byte[size];
 
             int pos = cipher.ProcessBytes(data, 0, data.Length, outData, 0);
+            pos += cipher.DoFinal(outData, pos);
 
             if (pos < size)
             {
@@ -108,7 +109,7 @@ namespace BFT
             if (data == null || data.Length == 0)
                 return new byte[0];
 
-            cipher.Init(false, key);
+            cipher.Init(false, keyPlusIv);
 
             return callCipher(data);
         }
@@ -146,6 +147,7 @@ namespace BFT
         {
             string retVal = "";
             int[] num = new int[numDigits];
+            value %= (int)Math.Pow(52.0, numDigits);
             for (int i = 0; i < numDigits; i++)
             {
                 num[i] = (int)(value / Math.Pow(52.0, (numDigits - 1 - i))); 

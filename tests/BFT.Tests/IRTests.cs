@@ -17,8 +17,22 @@ namespace BFT.Tests
             des.Key = Encoding.UTF8.GetBytes("SECRET_KEY_PLACEHOLDRXYZ");
             byte[] expected = des.EncryptCbc(Encoding.UTF8.GetBytes("1ABAABAB!"), Encoding.UTF8.GetBytes("87654321"), PaddingMode.PKCS7);
 
-            // the code is the first cipher block: callCipher keeps what ProcessBytes gives
-            Assert.Equal(Convert.ToHexString(expected, 0, 8).ToLowerInvariant(), code);
+            Assert.Equal(Convert.ToHexString(expected).ToLowerInvariant(), code);
+            // two base-52 digits hold 52*52 days: a later date wraps round into the alphabet
+            Assert.Equal(code, new IR().returnCode(1, 2705, "XYZ", new DateTime(2012, 6, 28).AddDays(52 * 52)));
+        }
+
+        [Fact]
+        public void DecryptReadsBackWhatEncryptWrote()
+        {
+            IR writer = new IR();
+            writer.setKey("XYZ");
+            byte[] message = Encoding.UTF8.GetBytes("1ABAABAB!");
+            byte[] encrypted = writer.encrypt(message);
+
+            IR reader = new IR();
+            reader.setKey("XYZ");
+            Assert.Equal(message, reader.decrypt(encrypted));
         }
     }
 }
