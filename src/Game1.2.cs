@@ -3389,7 +3389,7 @@ namespace BFT
                                 {
                                     init[curMenuSel] = (char)32; //space
                                 }
-                                if (init[curMenuSel] == (char)91) //Z + 1
+                                if (init[curMenuSel] == (char)31) //space - 1
                                 {
                                     init[curMenuSel] = 'Z';
                                 }
