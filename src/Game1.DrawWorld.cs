@@ -217,7 +217,7 @@ namespace BFT
                 }
                 else if (bl.isMissile)
                 {
-                    DrawSprite(missile, bl.position, new Vector2(Fit(missile, radius * 4f)), (float)Math.Atan2(bl.velocity.Y, bl.velocity.X), mid, false, bl.color);
+                    DrawSprite(missile, bl.position, new Vector2(radius * 4f / missile.Width), (float)Math.Atan2(bl.velocity.Y, bl.velocity.X), mid, false, bl.color);
                 }
                 else if (bl.isFerret)
                 {
@@ -230,7 +230,7 @@ namespace BFT
                 }
                 else
                 {
-                    DrawSprite(bullet, bl.position, new Vector2(radius * 2f * scaleFactor / bullet.Width), 0f, mid, false, bulletColor);
+                    DrawSprite(bullet, bl.position, new Vector2(radius * 2f / bullet.Width), 0f, mid, false, bulletColor);
                 }
             }
 

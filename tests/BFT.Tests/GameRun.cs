@@ -55,6 +55,20 @@ namespace BFT.Tests
             }
         }
 
+        // The frame drawn once more at the back buffer's size, without an Update: its pixels.
+        public Color[] Picture()
+        {
+            using (RenderTarget2D full = new RenderTarget2D(Game.GraphicsDevice, 1280, 720))
+            {
+                Game.GraphicsDevice.SetRenderTarget(full);
+                draw(time);
+                Game.GraphicsDevice.SetRenderTarget(null);
+                Color[] picture = new Color[1280 * 720];
+                full.GetData(picture);
+                return picture;
+            }
+        }
+
         // Runs frames until done() holds, at most max of them.
         public void Until(Func<bool> done, int max, string what)
         {
