@@ -695,8 +695,8 @@ namespace BFT
                     timeBossStarted = gameTime.TotalGameTime.TotalMilliseconds;
 
                     max = subtitleUpto + 2;
-                    if (stage == 5)
-                        max = subtitleUpto + 2;
+                    if (stage == 3)
+                        max = subtitleUpto + 3;
                     for (int i = subtitleUpto; i < max; i++)
                     {
                         scriptTextTime[stage - 1, i] = scriptTextTime[stage - 1, i] - 10000000f;
