@@ -3070,7 +3070,7 @@ namespace BFT
 
                                         soundBank.PlayCue("bonus-tick");
                                     }
-                                    else if (lifeScore == heliHPmax * 60 && perfectScore == 0 && hardcoreMode == false)
+                                    else if (lifeScore == heliHPmax * 100 && perfectScore == 0 && hardcoreMode == false)
                                     {
                                         perfectScore = 30000;
                                         stageScore += 30000;
