@@ -2774,7 +2774,8 @@ namespace BFT
 
                             if (bullets[i].isBird == true)
                             {
-                                for (int j = 0; j < numberOfFerrets; j++)
+                                int bulletsBefore = numberOfBullets; //an exploded bird is gone: check it no more
+                                for (int j = 0; j < numberOfFerrets && numberOfBullets == bulletsBefore; j++)
                                 {
                                     if (Math.Abs(Vector2.Distance(bullets[i].position, ferrets[j].position)) <= 4)
                                     {
@@ -2807,7 +2808,7 @@ namespace BFT
                                     }
                                 }
 
-                                for (int j = 0; j < numberOfEnemies; j++)
+                                for (int j = 0; j < numberOfEnemies && numberOfBullets == bulletsBefore; j++)
                                 {
                                     if (collision(bullets[i], enemies[j].hitbox))
                                     {
@@ -2817,7 +2818,7 @@ namespace BFT
                                     }
                                 }
 
-                                if (bullets[i].position.Y > whereIsTheGround(bullets[i].position.X))
+                                if (numberOfBullets == bulletsBefore && bullets[i].position.Y > whereIsTheGround(bullets[i].position.X))
                                 {
                                     CalcAudioPosition(bullets[i].position.X);
                                     createExplosion(i, gameTime, false, true, bullets[i].blastRadius);
