@@ -87,7 +87,7 @@ namespace BFT
                         drawString += ": ";
                         switch (whichMenu)
                         {// begin determining OPTION presence
-                            case 101:
+                            case MENU_OPTIONS:
                                 switch (i)
                                 {
                                     case 0:
@@ -149,7 +149,7 @@ namespace BFT
                                         break;
                                 }
                                 break;
-                            case 104:
+                            case MENU_GAMESELECT:
                                 if (!trialMode) { informationString[0] = "After starting a game, press START on"; informationString[1] = "a second controller for co-op play!"; }
                                 switch (i)
                                 {

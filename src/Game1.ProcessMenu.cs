@@ -21,7 +21,7 @@ namespace BFT {
 			
 			// === IN GAME PAUSED MENU ===
 				// Resume / Options / Quit Game / Quit Game
-				case 102: switch (curMenuSel) {
+				case MENU_PAUSE: switch (curMenuSel) {
 					// Resume
 					case 0: paused = false;
 						inMenu = false;
@@ -307,7 +307,7 @@ namespace BFT {
 					break;
 				
 				// Quit
-				case 110:
+				case MENU_LAMEENDING:
 					inGame = false;
 					inMenu = false;
 					attractFrame = 0;
@@ -386,7 +386,7 @@ namespace BFT {
 						break;
 						
 				// === ENTERING INITIALS ===
-				case 107:
+				case MENU_NAMEENTRY:
 					curMenuSel++;
 					if (curMenuSel == 4) {
 						if (!caravanMode && !survivalMode) {
@@ -466,7 +466,7 @@ namespace BFT {
 						
 			// === 108: 1 PLAYER GAME === (for wii)
 			// === 109: 2 PLAYER GAME === (for wii)				
-				case 108: case 109: {
+				case MENU_JOIN: case MENU_DROPOUT: {
 					paused = false;
 					inMenu = false;
 					double diffPaused = gameTime.TotalGameTime.TotalMilliseconds - timePaused;

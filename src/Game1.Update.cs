@@ -1119,7 +1119,7 @@ namespace BFT
 
                 for (int i = 0; i < numberOfFerrets; i++)
                 {
-                    if (activePickup == 23 && numberOfEnemies > 0) //homing
+                    if (activePickup == PICKUP_HOMING && numberOfEnemies > 0) //homing
                     {
                         if (ferrets[i].target > -1 && ferrets[i].isStopped == false)
                         {
@@ -1523,10 +1523,10 @@ namespace BFT
                             {
                                 enemies[numberOfEnemies].destination = horizontalPixels - 80 + leftEdgeAtWhere;
                             }
-                            enemies[numberOfEnemies].lastAction = 21;
+                            enemies[numberOfEnemies].lastAction = ACTION_WALKING;
                             if (enemyProp[enemyType].noMovement)
                             {
-                                enemies[numberOfEnemies].lastAction = 23;
+                                enemies[numberOfEnemies].lastAction = ACTION_SHOOTING;
                             }
                             enemies[numberOfEnemies].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
 
@@ -1666,7 +1666,7 @@ namespace BFT
                     {
                         enemies[i].position.Y = whereIsTheGround(enemies[i].position.X);
                     }
-                    if (activePickup == 22)
+                    if (activePickup == PICKUP_EXPLODE)
                     {
                         framesSinceNuke = 0;
                         incKills();
@@ -1983,7 +1983,7 @@ namespace BFT
                                         enemies[numberOfEnemies].shotsToFire = 0;
                                         enemies[numberOfEnemies].swordOut = false;
                                         enemies[numberOfEnemies].destination = rand.Next(horizontalPixels) + leftEdgeAtWhere;
-                                        enemies[numberOfEnemies].lastAction = 25;
+                                        enemies[numberOfEnemies].lastAction = ACTION_LANDING;
                                         enemies[numberOfEnemies].airtime = 0;
                                         enemies[numberOfEnemies].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
 
@@ -2135,7 +2135,7 @@ namespace BFT
                                     if (enemies[i].swordBox.Contains(playerTempBox))
                                     {
                                         if (playerLastHit < gameTime.TotalGameTime.TotalMilliseconds - 1000 &&
-                                            roundOver == false && activePickup != 21)
+                                            roundOver == false && activePickup != PICKUP_INVINCIBLE)
                                         {
                                             int maxDamage;
                                             dist = Vector2.Distance(enemies[i].position, playerPos);
@@ -2239,7 +2239,7 @@ namespace BFT
                                     }
                                     if (enemies[i].swordBox.Intersects(heliHitbox))
                                     {
-                                        if (heliLastHit < gameTime.TotalGameTime.TotalMilliseconds - 1000 && roundOver == false && activePickup != 21)
+                                        if (heliLastHit < gameTime.TotalGameTime.TotalMilliseconds - 1000 && roundOver == false && activePickup != PICKUP_INVINCIBLE)
                                         {
                                             int maxDamage;
                                             dist = Vector2.Distance(enemies[i].position, heliPos);
@@ -2531,7 +2531,7 @@ namespace BFT
 
                 // Bullets
                 //******
-                if (activePickup == 22)
+                if (activePickup == PICKUP_EXPLODE)
                 {
                     numberOfBullets = 0;
                 }
@@ -2607,7 +2607,7 @@ namespace BFT
                         {
                             if (collision(bullets[i], heliHitbox))
                             {
-                                if (heliLastHit < gameTime.TotalGameTime.TotalMilliseconds - 1000 && roundOver == false && activePickup != 21)
+                                if (heliLastHit < gameTime.TotalGameTime.TotalMilliseconds - 1000 && roundOver == false && activePickup != PICKUP_INVINCIBLE)
                                 {
                                     if (bullets[i].isMissile == false && bullets[i].isFerret == false &&
                                     bullets[i].isBird == false && bullets[i].isHelicopter == false)
@@ -2683,7 +2683,7 @@ namespace BFT
                             tempBullet.position = RotateAboutOrigin(bullets[i].position, heliPos, theta);
 
 
-                            if (collision(tempBullet, playerHitbox) && activePickup != 21)
+                            if (collision(tempBullet, playerHitbox) && activePickup != PICKUP_INVINCIBLE)
                             {
                                 if (playerLastHit < gameTime.TotalGameTime.TotalMilliseconds - 1000 && playerDead == false && roundOver == false)
                                 {
@@ -2853,7 +2853,7 @@ namespace BFT
                     }
                 }
 
-                if (activePickup == 22 || activePickup == 24) //nuke and fever, go back to last
+                if (activePickup == PICKUP_EXPLODE || activePickup == PICKUP_SLOWMO) //nuke and fever, go back to last
                 {
                     activePickup = lastPickup;
                 }
@@ -2865,27 +2865,27 @@ namespace BFT
                     if (collision(tempBullet, pickups[i].hitbox) ||
                         Vector2.Distance(heliPos, pickups[i].position) < (37))
                     {
-                        if (pickups[i].whichPickup != 26)
+                        if (pickups[i].whichPickup != PICKUP_WHITEFLAG)
                         {
                             noItemsYet = false;
                             if (pickups[i].isChip == false)
                             {
-                                if (activePickup != 22 && activePickup != 24)
+                                if (activePickup != PICKUP_EXPLODE && activePickup != PICKUP_SLOWMO)
                                     lastPickup = activePickup;
                                 activePickup = pickups[i].whichPickup;
                                 switch (activePickup)
                                 {
-                                    case 20:
+                                    case PICKUP_QUADDAMAGE:
                                         activePickupTimeExpires = gameTime.TotalGameTime.TotalMilliseconds + 12000;
                                         soundBank.PlayCue("quad-pickup");
                                         break;
 
-                                    case 22:
+                                    case PICKUP_EXPLODE:
                                         if (gameTime.TotalGameTime.TotalMilliseconds > activePickupTimeExpires) //if not already active, make it 1 frame
                                             activePickupTimeExpires = gameTime.TotalGameTime.TotalMilliseconds + 25;
                                         break;
 
-                                    case 24:
+                                    case PICKUP_SLOWMO:
                                         if (gameTime.TotalGameTime.TotalMilliseconds > activePickupTimeExpires) //if not already active, make it 1 frame
                                             activePickupTimeExpires = gameTime.TotalGameTime.TotalMilliseconds + 25;
 
@@ -2893,17 +2893,17 @@ namespace BFT
                                         soundBank.PlayCue("pickup-fevermax");
                                         break;
 
-                                    case 21:
+                                    case PICKUP_INVINCIBLE:
                                         activePickupTimeExpires = gameTime.TotalGameTime.TotalMilliseconds + 12000;
                                         soundBank.PlayCue("pickup-invincible");
                                         break;
 
-                                    case 23:
+                                    case PICKUP_HOMING:
                                         activePickupTimeExpires = gameTime.TotalGameTime.TotalMilliseconds + 12000;
                                         soundBank.PlayCue("pickup-homing");
                                         break;
 
-                                    case 25:
+                                    case PICKUP_1UP:
                                         HP += 1;
                                         heliHP += 1;
                                         soundBank.PlayCue("extend");

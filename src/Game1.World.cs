@@ -330,7 +330,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 								}
 							}
 							pickups[numberOfPickups].whichPickup = tempx + PICKUP_QUADDAMAGE;
-							if (pickups[numberOfPickups].whichPickup == 22 && timeUp && !survivalMode) {
+							if (pickups[numberOfPickups].whichPickup == PICKUP_EXPLODE && timeUp && !survivalMode) {
 								pickups[numberOfPickups].whichPickup = PICKUP_QUADDAMAGE;
 							}
 							pickups[numberOfPickups].accel = 0f;
@@ -358,7 +358,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 								}
 							}
 							if (finalBoss) {
-								pickups[numberOfPickups].whichPickup = 26;
+								pickups[numberOfPickups].whichPickup = PICKUP_WHITEFLAG;
 								pickups[numberOfPickups].age = -600;
 							}
 							pickups[numberOfPickups].color = Color.White;
@@ -368,7 +368,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 							}
 							pickups[numberOfPickups].velocity = enemies[n].velocity;
 							if (enemies[n].type == ENEMY_BLIMP && hardcoreMode) {
-								pickups[numberOfPickups].whichPickup = 25;
+								pickups[numberOfPickups].whichPickup = PICKUP_1UP;
 								pickups[numberOfPickups].velocity = Vector2.Zero;
 							}
 							numberOfPickups++;
@@ -399,7 +399,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 				if (!enemyProp[enemies[n].type - ENEMY_NORMAL].noMovement || enemies[n].HP <= 0) {
 					enemies[n].velocity =  (diffNml * mult ) / enemyProp[enemies[n].type - ENEMY_NORMAL].weight;
 					if (!alreadyDead) {
-						enemies[n].lastAction = 24;
+						enemies[n].lastAction = ACTION_FLINCHING;
 						enemies[n].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
 					}
 				}
@@ -442,7 +442,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 		if (hardcoreMode) {
 			tempFloat = .4f;
 		}
-		if (dist < blastRadius * tempFloat && activePickup != 21 && !roundOver) {
+		if (dist < blastRadius * tempFloat && activePickup != PICKUP_INVINCIBLE && !roundOver) {
 			if (heliLastHit < gameTime.TotalGameTime.TotalMilliseconds - 1000) {
 				diffBetweenPoints = Vector2.Subtract(heliPos, posToUse);
 				mult = ((blastRadius * .7f) - dist) / (blastRadius * .8f);
@@ -515,7 +515,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 			tempFloat = .4f;
 		}
 		
-		if (dist < blastRadius * tempFloat && activePickup != 21 && !roundOver) {
+		if (dist < blastRadius * tempFloat && activePickup != PICKUP_INVINCIBLE && !roundOver) {
 			if (playerLastHit < gameTime.TotalGameTime.TotalMilliseconds - 1000) {
 				diffBetweenPoints = Vector2.Subtract(playerPos, posToUse);
 				mult = ((blastRadius * .7f) - dist) / (blastRadius * .8f);
