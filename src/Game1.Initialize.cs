@@ -20,7 +20,7 @@ namespace BFT
             IsFixedTimeStep = true;
             graphics.SynchronizeWithVerticalRetrace = false; // should be able to reduce this then...
             // windows version multiplier
-            float aspectRatio = ((float)resY / (float)resX);
+            float aspectRatio = (float)resY / resX;
             windowXmultiplier = aspectRatio / 0.75f;
 
             // Just go to 720p (most monitors can handle this, and this game is restrictec to 720p)

@@ -31,13 +31,13 @@ namespace BFT
                 fontheight = tradFont.MeasureString("A\nA\nA\nA\nA\nA\nA\nA\nA\nA").Y * 0.06f;
                 desiredLineSpacing = 8.0f / fontheight;
                 desiredLineSpacing *= 0.875f; //add 12.5% spacing since this font is squished
-                fontsize = (float)resY / 480f;
-                fontSize = (float)resY / 1200f;
+                fontsize = resY / 480f;
+                fontSize = resY / 1200f;
                 fontSize *= 1.48f;
 
                 if (resY > 960 && !isWideScreen)
                 {
-                    fontsize = ((float)resY - 960f) / 960f;
+                    fontsize = (resY - 960f) / 960f;
                     sizeReduction -= fontsize;
                     fontSize *= sizeReduction;
                 }

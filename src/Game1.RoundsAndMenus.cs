@@ -128,9 +128,9 @@ namespace BFT
 				delayBetweenEnemies = 400.0f;
 			
 			bgMountainsColor = groundColorToUse[stage-1];
-			bgMountainsColor.R = (byte)((float)bgMountainsColor.R * 0.5f);
-			bgMountainsColor.G = (byte)((float)bgMountainsColor.G * 0.5f);
-			bgMountainsColor.B = (byte)((float)bgMountainsColor.B * 0.5f);
+			bgMountainsColor.R = (byte)(bgMountainsColor.R * 0.5f);
+			bgMountainsColor.G = (byte)(bgMountainsColor.G * 0.5f);
+			bgMountainsColor.B = (byte)(bgMountainsColor.B * 0.5f);
 
 			timeLimit = 160;
 			if (caravanMode)
@@ -231,7 +231,7 @@ namespace BFT
 			switch (stage) 
             {
 				case 1:
-					clouds[0].position.X = (float)rand.Next(400);
+					clouds[0].position.X = rand.Next(400);
 					clouds[1].position.X = clouds[0].position.X + 500.0f;
 					clouds[0].position.Y = rand.Next(MENU_MAIN);
 					clouds[1].position.Y = rand.Next(MENU_MAIN);
@@ -246,7 +246,7 @@ namespace BFT
 					numberOfClouds = 2;
 					break;
 				case 2:
-					clouds[0].position.X = (float)rand.Next(266);
+					clouds[0].position.X = rand.Next(266);
 					for (i = 0;i < 3;i++) {
 						if (i != 0) clouds[i].position.X = clouds[i-1].position.X + 333.0f;
 						clouds[i].position.Y = rand.Next(120);
@@ -276,7 +276,7 @@ namespace BFT
 					numberOfClouds = 5;
 					break;
 				case 5:
-					clouds[0].position.X = (float)rand.Next(62);
+					clouds[0].position.X = rand.Next(62);
 					for (i = 0;i < 16;i++) {
 						if (i != 0) clouds[i].position.X = clouds[i-1].position.X + 62.5f;
 						clouds[i].position.Y = 80.0f;
@@ -442,7 +442,7 @@ namespace BFT
 			bool hit = false;
 
 			point = thisBullet.position;
-			radius = ((float)bullet.Width * scaleFactor) * 0.15f * (float)thisBullet.size;
+			radius = bullet.Width * scaleFactor * 0.15f * (float)thisBullet.size;
 
 			if (collided(point,rect) == true) 
             {
@@ -515,7 +515,7 @@ namespace BFT
                 {
 					diff = Math.Abs(enemies[whichEnemy].position.X - ferrets[j].position.X);
 					if (diff < 140.0f && ferrets[j].position.Y > 200.0f && ferrets[j].velocity != Vector2.Zero 
-						&& (rand.Next((int)1000) < 10.0f + rank * 10.0f))  
+						&& (rand.Next(1000) < 10.0f + rank * 10.0f))  
                     {
 						enemies[whichEnemy].lastAction = ACTION_DIG_DOWN;
 						enemies[whichEnemy].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
@@ -707,7 +707,7 @@ namespace BFT
                     inOptions = false;
 					if (musicCue.IsPlaying) musicCue.Stop(AudioStopOptions.Immediate);
 					curMenuSel = 0;
-					init[0] = init[1] = init[2] = (char)((int)'A');
+					init[0] = init[1] = init[2] = 'A';
                     break;
 
                 case MENU_JOIN:

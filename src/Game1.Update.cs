@@ -941,8 +941,8 @@ namespace BFT
                 hitboxPos.X = heliPos.X;
                 hitboxPos.Y = heliPos.Y + cordLength;
 
-                playerHitbox.Width = (int)((float)dude.Width * scaleFactor * playerSize * .11f);
-                playerHitbox.Height = (int)((float)dude.Height * scaleFactor * playerSize * .45f);
+                playerHitbox.Width = (int)(dude.Width * scaleFactor * playerSize * .11f);
+                playerHitbox.Height = (int)(dude.Height * scaleFactor * playerSize * .45f);
                 playerHitbox.X = (int)(hitboxPos.X - playerHitbox.Width / 2);
                 playerHitbox.Y = (int)(hitboxPos.Y - playerHitbox.Height * 0.75f);
 
@@ -958,8 +958,8 @@ namespace BFT
                 playerHitboxRotate = cordAngle;
 
 
-                heliHitbox.Width = (int)((float)heli[0].Width * scaleFactor * 0.5f * 0.16f);
-                heliHitbox.Height = (int)((float)heli[0].Height * scaleFactor * 0.5f * blimpSize);
+                heliHitbox.Width = (int)(heli[0].Width * scaleFactor * 0.5f * 0.16f);
+                heliHitbox.Height = (int)(heli[0].Height * scaleFactor * 0.5f * blimpSize);
                 heliHitbox.X = (int)(heliPos.X - heliHitbox.Width * .725f);
                 heliHitbox.Y = (int)heliPos.Y - (int)(heliHitbox.Height * .5f);
 
@@ -1630,7 +1630,7 @@ namespace BFT
                             bullets[numberOfBullets].age = 0;
                             bullets[numberOfBullets].color = Color.White;
                             bullets[numberOfBullets].HP = 16;
-                            bullets[numberOfBullets].position.X = (float)(leftEdgeAtWhere + horizontalPixels);
+                            bullets[numberOfBullets].position.X = leftEdgeAtWhere + horizontalPixels;
                             int whichTarget = rand.Next(2);
                             if (whichTarget == 0)
                                 bullets[numberOfBullets].position.Y = heliPos.Y;
@@ -1772,8 +1772,8 @@ namespace BFT
                                 enemies[i].velocity.Y += 0.01f;
                             }
 
-                            enemies[i].hitbox.Width = (int)((float)blimp.Width * scaleFactor * blimpSize * .16f);
-                            enemies[i].hitbox.Height = (int)((float)blimp.Height * scaleFactor * blimpSize * .23f);
+                            enemies[i].hitbox.Width = (int)(blimp.Width * scaleFactor * blimpSize * .16f);
+                            enemies[i].hitbox.Height = (int)(blimp.Height * scaleFactor * blimpSize * .23f);
                             enemies[i].hitbox.X = (int)(enemies[i].position.X - (enemies[i].hitbox.Width * 0.525f));
                             enemies[i].hitbox.Y = (int)(enemies[i].position.Y - (int)(enemies[i].hitbox.Height * .5f));
                         }
@@ -1870,7 +1870,7 @@ namespace BFT
                                     enemies[i].size += 0.05f;
                                 }
 
-                                delay = enemyProp[enemies[i].type - ENEMY_NORMAL].waitTimeBeforeAttack - ((double)enemyProp[enemies[i].type - ENEMY_NORMAL].waitTimeIncrement * rank);
+                                delay = enemyProp[enemies[i].type - ENEMY_NORMAL].waitTimeBeforeAttack - (enemyProp[enemies[i].type - ENEMY_NORMAL].waitTimeIncrement * rank);
                                 if (delay < 0.1f)
                                     delay = 0.1f;
                                 if (feverActive == true)
@@ -2027,7 +2027,7 @@ namespace BFT
 
                                 considerDig(i, gameTime);
 
-                                delay = enemyProp[enemies[i].type - ENEMY_NORMAL].waitTimeAfterAttack - ((double)enemyProp[enemies[i].type - ENEMY_NORMAL].waitTimeIncrement * rank);
+                                delay = enemyProp[enemies[i].type - ENEMY_NORMAL].waitTimeAfterAttack - (enemyProp[enemies[i].type - ENEMY_NORMAL].waitTimeIncrement * rank);
                                 if (delay < 0.05f)
                                     delay = 0.05f;
 
@@ -2103,7 +2103,7 @@ namespace BFT
                                         enemies[i].velocity.Y = 0;
 
                                         if (enemies[i].destination < whereIsTheGround(enemies[i].position.X))
-                                            enemies[i].position.Y = (float)enemies[i].destination;
+                                            enemies[i].position.Y = enemies[i].destination;
                                         else
                                             enemies[i].position.Y = whereIsTheGround(enemies[i].position.X);
 
@@ -2158,7 +2158,7 @@ namespace BFT
                                                 HP -= 1;
                                             if (caravanMode == true)
                                             {
-                                                cantMoveFrames = (int)((float)maxDamage * 7);
+                                                cantMoveFrames = maxDamage * 7;
                                             }
                                             if (hardcoreMode == true)
                                             {
@@ -2167,12 +2167,12 @@ namespace BFT
                                             }
 
                                             if (caravanMode == false)
-                                                rank -= (float)((float)maxDamage * 0.0075f);
+                                                rank -= maxDamage * 0.0075f;
                                             if (hardcoreMode == true)
-                                                rank -= (float)((float)maxDamage * 0.015f);
+                                                rank -= maxDamage * 0.015f;
 
 
-                                            curVibeAmount = ((float)maxDamage) * 0.06f;
+                                            curVibeAmount = maxDamage * 0.06f;
                                             if (curVibeAmount > 1)
                                                 curVibeAmount = 1;
                                             if (inGame == false && HP < 1)
@@ -2197,7 +2197,7 @@ namespace BFT
                                                 else
                                                     soundBank.PlayCue("dude-hurtbad", listener, emitter);
                                             }
-                                            cordAngleChg = (((float)maxDamage) * 0.0025f);
+                                            cordAngleChg = maxDamage * 0.0025f;
                                             if (enemies[i].position.X > playerPos.X)
                                                 cordAngleChg *= -1;
                                             if (playerPos.Y < heliPos.Y)
@@ -2261,7 +2261,7 @@ namespace BFT
                                                 heliHP -= 1;
                                             if (caravanMode == true)
                                             {
-                                                cantMoveFrames = (int)((float)maxDamage * 7);
+                                                cantMoveFrames = maxDamage * 7;
                                             }
                                             if (hardcoreMode == true)
                                             {
@@ -2273,12 +2273,12 @@ namespace BFT
                                             soundBank.PlayCue("ninja-swordhitheli", listener, emitter);
 
                                             if (caravanMode == false)
-                                                rank -= (float)((float)maxDamage * 0.0075f);
+                                                rank -= maxDamage * 0.0075f;
                                             if (hardcoreMode == true)
-                                                rank -= (float)((float)maxDamage * 0.015f);
+                                                rank -= maxDamage * 0.015f;
 
 
-                                            curVibeAmount = ((float)maxDamage) * 0.06f;
+                                            curVibeAmount = maxDamage * 0.06f;
                                             if (curVibeAmount > 1)
                                                 curVibeAmount = 1;
                                             heliLastHit = gameTime.TotalGameTime.TotalMilliseconds + (cantMoveFrames * (1000f / 60f));
@@ -2381,10 +2381,10 @@ namespace BFT
                                         enemies[i].HP -= (int)enemies[i].velocity.Y;
                                         if (enemies[i].airtime > 9 && caravanMode == false && numberOfBonustags < 60)
                                         {
-                                            scorePoints(60 * (int)(((float)enemies[i].airtime) * blimpSize), true);
+                                            scorePoints(60 * (int)(enemies[i].airtime * blimpSize), true);
                                             bonustags[numberOfBonustags].age = 0;
                                             bonustags[numberOfBonustags].position = enemies[i].position;
-                                            bonustags[numberOfBonustags].score = 60 * (int)(((float)enemies[i].airtime) * blimpSize);
+                                            bonustags[numberOfBonustags].score = 60 * (int)(enemies[i].airtime * blimpSize);
                                             bonustags[numberOfBonustags].label = "airtime";
                                             numberOfBonustags++;
                                         }
@@ -2558,7 +2558,7 @@ namespace BFT
                                         bullets[i].velocity.Y += -0.05f;
                                     break;
                                 case 4:
-                                    bullets[i].velocity.Y = ((float)gameTime.TotalGameTime.Milliseconds / 1000f) - .5f;
+                                    bullets[i].velocity.Y = gameTime.TotalGameTime.Milliseconds / 1000f - .5f;
                                     bullets[i].velocity.Y *= 9f;
                                     break;
                             }
@@ -2620,13 +2620,13 @@ namespace BFT
                                             heliHP -= 1;
 
                                         if (caravanMode == false)
-                                            rank -= (float)((float)bullets[i].HP * 0.0075f);
+                                            rank -= bullets[i].HP * 0.0075f;
                                         if (hardcoreMode == true)
-                                            rank -= (float)((float)bullets[i].HP * 0.015f);
+                                            rank -= bullets[i].HP * 0.015f;
 
                                         if (caravanMode == true)
                                         {
-                                            cantMoveFrames = (int)((float)bullets[i].HP * 7);
+                                            cantMoveFrames = bullets[i].HP * 7;
                                         }
                                         if (hardcoreMode == true)
                                         {
@@ -2640,7 +2640,7 @@ namespace BFT
                                         CalcAudioPosition(heliPos.X);
                                         soundBank.PlayCue("heli-hit", listener, emitter);
 
-                                        curVibeAmount = ((float)bullets[i].HP) * 0.06f;
+                                        curVibeAmount = bullets[i].HP * 0.06f;
                                         if (curVibeAmount > 1)
                                             curVibeAmount = 1;
                                         removeBullet(i);
@@ -2697,18 +2697,18 @@ namespace BFT
                                             HP -= 1;
 
                                         if (caravanMode == false)
-                                            rank -= (float)((float)bullets[i].HP * 0.0075f);
+                                            rank -= bullets[i].HP * 0.0075f;
                                         if (hardcoreMode == true)
-                                            rank -= (float)((float)bullets[i].HP * 0.015f);
+                                            rank -= bullets[i].HP * 0.015f;
 
-                                        curVibeAmount = ((float)bullets[i].HP) * 0.06f;
+                                        curVibeAmount = bullets[i].HP * 0.06f;
                                         if (curVibeAmount > 1)
                                             curVibeAmount = 1;
 
 
                                         if (caravanMode == true)
                                         {
-                                            cantMoveFrames = (int)((float)bullets[i].HP * 7);
+                                            cantMoveFrames = bullets[i].HP * 7;
                                         }
                                         if (hardcoreMode == true)
                                         {

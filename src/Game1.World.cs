@@ -264,7 +264,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 					soundBank.PlayCue("quad-hit", listener ,emitter);
 				}
 				if (enemies[n].HP > 0) {
-					tempx = (int)Math.Round((double)(hpToUse * mult));
+					tempx = (int)Math.Round(hpToUse * mult);
 					enemies[n].HP -= tempx;
 					if (!caravanMode) {
 						scorePoints((int)(tempx * 100f), false);
@@ -466,7 +466,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 					
 					soundBank.PlayCue("heli-hit", listener ,emitter);
 					if (caravanMode) {
-						cantMoveFrames = (int)(tempx * 7);
+						cantMoveFrames = tempx * 7;
 					}
 					if (hardcoreMode) {
 						cantMoveFrames = 60;
@@ -550,7 +550,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 						HP = 1f;
 					}
 					if (caravanMode) {
-						cantMoveFrames = (int)(tempx * 7);
+						cantMoveFrames = tempx * 7;
 					}
 					if (hardcoreMode) {
 						cantMoveFrames = 60;
@@ -656,15 +656,15 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 			xDiff = xMax - xMin;
 			yDiff = yMax - yMin;
 			p.position = Vector2.Zero;
-			p.position.X = (float)(xMin + xf * xDiff);
-			p.position.Y = (float)(yMin + yf * yDiff);
+			p.position.X = xMin + xf * xDiff;
+			p.position.Y = yMin + yf * yDiff;
 			xf *= 2f;
 			yf *= 2f;
 			xf--;
 			yf--;
 			p.velocity = Vector2.Zero;
-			p.velocity.X = (float)(resX * 0.03f * xf * 2 * 0.2f);
-			p.velocity.Y = (float)(resY * 0.03f * yf * 2 * 0.2f);
+			p.velocity.X = resX * 0.03f * xf * 2 * 0.2f;
+			p.velocity.Y = resY * 0.03f * yf * 2 * 0.2f;
 			p.color = Color.White;
 			p.fadeOut = false;
 			if (isFerret) {

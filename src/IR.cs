@@ -64,7 +64,7 @@ namespace BFT
 
             dateOffset = dateTime.Subtract(dateZero).Days;
 
-            dateVal = convertBase52((int)dateOffset, 2);
+            dateVal = convertBase52(dateOffset, 2);
             scoreVal = convertBase52(score, 5);
 
             code = (gm) + (dateVal) + (scoreVal) + "!";
