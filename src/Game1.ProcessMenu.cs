@@ -547,7 +547,7 @@ namespace BFT {
 						
 							if (ferretSoundFreqOutOf <= 0) ferretSoundFreqOutOf =1;
 							if (ferretSoundFreqOutOf == 3) ferretSoundFreqOutOf =2;
-							if (ferretSoundFreqOutOf == 99998-1) ferretSoundFreqOutOf =8;
+							if (ferretSoundFreqOutOf == 99997) ferretSoundFreqOutOf =8;
 							if (ferretSoundFreqOutOf >= 10) ferretSoundFreqOutOf = 99999;
 						
 							break;

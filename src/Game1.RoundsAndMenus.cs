@@ -753,7 +753,7 @@ namespace BFT
                     numMenuOptions = 1;
                     menuOptions[0] = "PRESS A OR B TO EXIT";
                     curMenuSel = 0;
-                    IR IRcrap = new IR();
+                    IR ir = new IR();
                     IRcode = "";
                     if (playerRank != -1)
                     {
@@ -778,7 +778,7 @@ namespace BFT
                         else
                             diffSet = 1;
 
-                        String irString = IRcrap.returnCode(diffSet, totalScore, initials, DateTime.Now);
+                        String irString = ir.returnCode(diffSet, totalScore, initials, DateTime.Now);
 
                         IRcode = irString.Substring(0, 4) + "-" + irString.Substring(4, 4) + "-" + irString.Substring(8, 4) + "-" + irString.Substring(12, 4);
                         if (survivalMode) 

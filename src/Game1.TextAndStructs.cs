@@ -75,8 +75,7 @@ namespace BFT
 
         private void printtradint(int x, int y, int s, Color col, bool solid)
         {
-            string c = s.ToString();
-            printtradstring(x, y, c, col, solid);
+            printtradstring(x, y, s.ToString(), col, solid);
         }
 
         private void printlargestring(int x, int y, string str, Color col, bool solid, float size = 1)
@@ -185,13 +184,13 @@ namespace BFT
         private void transform(ref int x, ref int y)
         {
             float zoomCorrector = 1.0f - displayZoom;
-            float newZooom = 1.0f + (zoomCorrector);
+            float newZoom = 1.0f + (zoomCorrector);
             float xScaler, yScaler, xCmod, yCmod;
 
             if (!isWideScreen)
             {
-                xScaler = resX / (horizontalPixels * newZooom);
-                yScaler = resY / (480 * newZooom);
+                xScaler = resX / (horizontalPixels * newZoom);
+                yScaler = resY / (480 * newZoom);
                 xCmod = (resX * zoomCorrector * 0.42f);
                 yCmod = (resY * zoomCorrector * 0.42f);
 
@@ -200,7 +199,7 @@ namespace BFT
             }
             else
             {
-                yScaler = resY / (480 * newZooom);
+                yScaler = resY / (480 * newZoom);
                 yCmod = (resY * zoomCorrector * 0.42f);
 
                 y = (int)(yScaler * y + yCmod + positionOffsetY);
@@ -208,7 +207,7 @@ namespace BFT
 
                 float widthToUse = (4.0f / 3.0f) * resY;
 
-                xScaler = widthToUse / (horizontalPixels * newZooom);
+                xScaler = widthToUse / (horizontalPixels * newZoom);
                 xCmod = (widthToUse * zoomCorrector * 0.42f);
 
                 x = (int)(xScaler * x + xCmod + positionOffsetX);
@@ -277,11 +276,11 @@ namespace BFT
 
             if (solid)
             {
-                Vector2 fuck = tradFont.MeasureString(gameString) * fontSize;
-                fuck.X = fuck.X + 1;
-                fuck.Y = fuck.Y * 0.66f;
-                fuck.Y = fuck.Y + 1;
-                FillSolidRect((int)position.X, (int)position.Y, (int)fuck.X, (int)fuck.Y, Color.Black);
+                Vector2 boxSize = tradFont.MeasureString(gameString) * fontSize;
+                boxSize.X = boxSize.X + 1;
+                boxSize.Y = boxSize.Y * 0.66f;
+                boxSize.Y = boxSize.Y + 1;
+                FillSolidRect((int)position.X, (int)position.Y, (int)boxSize.X, (int)boxSize.Y, Color.Black);
             }
 
             spriteBatch.DrawString(activeFont, gameString, altPosition, altColor, 0f, Vector2.Zero, size * fontSize, SpriteEffects.None, 0.1f);

@@ -1249,9 +1249,8 @@ namespace BFT
                             trigger = false;
                             for (int j = 0; j < numberOfEnemies; j++)
                             {
-                                Vector2 vvy = new Vector2(enemies[j].position.X - ferrets[i].position.X,
-                                                enemies[j].position.Y - ferrets[i].position.Y);
-                                float tempy = vvy.Length();
+                                float tempy = new Vector2(enemies[j].position.X - ferrets[i].position.X,
+                                                enemies[j].position.Y - ferrets[i].position.Y).Length();
                                 if (tempy < 100 && enemies[j].lastAction != ACTION_DIG_DUG && enemies[j].HP > 0)
                                 {
                                     trigger = true;

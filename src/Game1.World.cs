@@ -403,7 +403,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 						enemies[n].timeActionStarted = gameTime.TotalGameTime.TotalMilliseconds;
 					}
 				}
-				if (enemies[n].HP < 0 - 11 || (enemies[n].HP < 0 && feverActive)) {
+				if (enemies[n].HP < -11 || (enemies[n].HP < 0 && feverActive)) {
 					removeParticlesIfNecessary(240);
 					if (!caravanMode) {
 						if (numberOfBonustags < MENU_MAIN) {

@@ -67,13 +67,11 @@ namespace BFT
             dateVal = convertBase52(dateOffset, 2);
             scoreVal = convertBase52(score, 5);
 
-            code = (gm) + (dateVal) + (scoreVal) + "!";
+            code = gm + dateVal + scoreVal + "!";
 
             byte[] message = System.Text.Encoding.UTF8.GetBytes(code);
 
-            byte[] outdata = encrypt(message);
-
-            return Bin2Hex(outdata);
+            return Bin2Hex(encrypt(message));
         }
 
         private byte[] callCipher(byte[] data)
