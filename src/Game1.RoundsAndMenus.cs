@@ -498,7 +498,7 @@ namespace BFT
 		{
 			if (particlesNumActive > maxParticles - howManyWeNeed) 
             {
-				for (int j = howManyWeNeed;j < particlesNumActive - 1;j++)
+				for (int j = howManyWeNeed;j < particlesNumActive;j++)
 					targetparticles[j - howManyWeNeed] = targetparticles[j];
 				particlesNumActive -= howManyWeNeed;
 			}

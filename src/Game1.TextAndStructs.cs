@@ -223,7 +223,6 @@ namespace BFT
             
             float zoomCorrector = 1.0f - displayZoom;
             float newZoom = 1.0f + (zoomCorrector);
-            newZoom += 1.0f - displayZoom;
             float xScaler, yScaler, xCmod, yCmod;
 
             if (!isWideScreen)
@@ -276,7 +275,7 @@ namespace BFT
 
             if (solid)
             {
-                Vector2 boxSize = tradFont.MeasureString(gameString) * fontSize;
+                Vector2 boxSize = tradFont.MeasureString(gameString) * size * fontSize;
                 boxSize.X = boxSize.X + 1;
                 boxSize.Y = boxSize.Y * 0.66f;
                 boxSize.Y = boxSize.Y + 1;

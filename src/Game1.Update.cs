@@ -1799,6 +1799,7 @@ namespace BFT
                                     rank += (0.00375f + (combo * 0.000225f)) * rankMultiplier;
                             }
                             removeEnemy(i, gameTime);
+                            i--;
                         }
                         else
                         {
@@ -1959,7 +1960,7 @@ namespace BFT
                                             soundBank.PlayCue("enemy-fire", listener, emitter);
                                         }
                                     }
-                                    else if (numberOfEnemies < 40)
+                                    else if (enemies[i].type == ENEMY_BLIMP && numberOfEnemies < 40)
                                     {
                                         spawn = rand.Next(stage * 60);
                                         if (spawn <= 170)
@@ -2601,6 +2602,7 @@ namespace BFT
                            (bullets[i].position.X > horizontalPixels + leftEdgeAtWhere && bullets[i].velocity.X > 0))
                         {
                             removeBullet(i);
+                            i--;
                         }
                         else
                         {

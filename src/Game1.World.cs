@@ -39,7 +39,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 			while (x > terrainPoints[lowerPoint].X) {
 				lowerPoint++;
 				
-				if (lowerPoint > numberOfTerrainPoints) {
+				if (lowerPoint >= numberOfTerrainPoints) {
 					
 					return -1f;
 				}
@@ -130,6 +130,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 			}
 			if (ferrets[b].attachedToEnemy == which) {
 				createExplosion(b, gameTime, true, false, ferrets[b].blastRadius);
+				b--;
 			}
 		}
 		
@@ -247,6 +248,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 		float dist = 0f;
 		if (isFerret) {
 			ferrets[i].attachedToEnemy = -1;
+			removeFerret(i);
 		}
 		int n2;
 		for (n = 0; n < numberOfEnemies; n++) {
@@ -709,9 +711,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 		b.color = Color.White;
 		targetbursts[burstsNumActive] = b;
 		burstsNumActive++;
-		if (isFerret) {
-			removeFerret(i);
-		} else if (isMissile) {
+		if (isMissile) {
 			removeBullet(i);
 		}
 	}
