@@ -247,7 +247,6 @@ public partial class Game1 : Microsoft.Xna.Framework.Game
 		
 		float dist = 0f;
 		if (isFerret) {
-			ferrets[i].attachedToEnemy = -1;
 			removeFerret(i);
 		}
 		int n2;
